@@ -562,7 +562,7 @@ namespace Utility
         {
             try
             {
-                int pos = FileName.LastIndexOf(@"\");
+                int pos = FileName.LastIndexOf(Path.DirectorySeparatorChar);
                 if (pos <= 0)
                 {
                     return "";
@@ -589,7 +589,7 @@ namespace Utility
         {
             try
             {
-                int pos = FileName.LastIndexOf(@"\");
+                int pos = FileName.LastIndexOf(Path.DirectorySeparatorChar);
                 if (pos <= 0)
                 {
                     return "";
