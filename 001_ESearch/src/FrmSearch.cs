@@ -987,7 +987,7 @@ namespace E_Search
             DataRow dr = dt.Rows[ iRow ];
 
             // フォルダー情報とイベント通知
-            string strPath = dr[ 0 ].ToString () + "\\" + dr[ 1 ].ToString ();
+            string strPath = dr[ 0 ].ToString () + Path.DirectorySeparatorChar + dr[ 1 ].ToString ();
             string strSheetName = dr[ 2 ].ToString ();
             ExcelDao exControl = new ExcelDao ();
             // The cell reference is built as column letter followed by row number, taken from
@@ -1330,7 +1330,7 @@ namespace E_Search
                 DgvData.DataSource = dt;                                                //データテーブルをバインド
 
                 // ダブルクリックイベント
-                DgvData.CellContentDoubleClick += 
+                DgvData.CellDoubleClick += 
                     new DataGridViewCellEventHandler ( dgvSheet_CellContentDoubleClick );
 
                 //削除メニュー
