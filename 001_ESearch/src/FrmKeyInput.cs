@@ -219,8 +219,8 @@ namespace E_Search
             {
                 string iepath = System.Configuration.ConfigurationManager.AppSettings["IeProgram"];
 
-                string strFilePath = Application.StartupPath + System.Configuration.ConfigurationManager.AppSettings["HelpDir"] + @"\getprokey.htm";
-                System.Diagnostics.Process proc = System.Diagnostics.Process.Start(strFilePath);
+                string strFilePath = Application.StartupPath + System.Configuration.ConfigurationManager.AppSettings["HelpDir"] + System.IO.Path.DirectorySeparatorChar + "getprokey.htm";
+                System.Diagnostics.Process proc = System.Diagnostics.Process.Start(iepath, strFilePath);
 
             }
             catch (Exception ex)

@@ -793,8 +793,8 @@ namespace E_Search
 
                 // HelpDir is appended directly to the startup path, so the configured value must
                 // begin with a path separator.
-                string strPath = Application.StartupPath + ConfigurationManager.AppSettings[ "HelpDir" ] + "\\" + "operation.htm";
-                Process.Start ( strPath );
+                string strPath = Application.StartupPath + ConfigurationManager.AppSettings[ "HelpDir" ] + Path.DirectorySeparatorChar + "operation.htm";
+                Process.Start ( strIe , strPath );
             }
             catch ( Exception ex )
             {
@@ -813,8 +813,8 @@ namespace E_Search
             {
                 string strIe = ConfigurationManager.AppSettings[ "IeProgram" ];
 
-                string strPath = Application.StartupPath + ConfigurationManager.AppSettings[ "HelpDir" ] + "\\" + "message.htm";
-                Process.Start ( strPath );
+                string strPath = Application.StartupPath + ConfigurationManager.AppSettings[ "HelpDir" ] + Path.DirectorySeparatorChar + "message.htm";
+                Process.Start ( strIe , strPath );
             }
             catch ( Exception ex )
             {
@@ -833,8 +833,8 @@ namespace E_Search
             {
                 string strIe = ConfigurationManager.AppSettings[ "IeProgram" ];
 
-                string strPath = Application.StartupPath + ConfigurationManager.AppSettings[ "HelpDir" ] + "\\" + "saveinfo.htm";
-                Process.Start ( strPath );
+                string strPath = Application.StartupPath + ConfigurationManager.AppSettings[ "HelpDir" ] + Path.DirectorySeparatorChar + "saveinfo.htm";
+                Process.Start ( strIe , strPath );
             }
             catch ( Exception ex )
             {
