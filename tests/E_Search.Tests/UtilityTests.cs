@@ -22,9 +22,13 @@ public class UtilityTests
         Assert.False(CommFunc.CheckUseErrorChar("100%"));
         Assert.False(CommFunc.CheckUseErrorChar("it's"));
         Assert.True(CommFunc.CheckUseErrorChar("港区"));
-        Assert.True(CommFunc.IsReadOnly(new TextBox { ReadOnly = true }));
-        Assert.False(CommFunc.IsReadOnly(new TextBox()));
-        Assert.False(CommFunc.IsReadOnly(new Label()));
+        // コントロールは UI スレッドで作る（Mono の Windows Forms は最初に使ったスレッドに結び付く）
+        Ui.Run(() =>
+        {
+            Assert.True(CommFunc.IsReadOnly(new TextBox { ReadOnly = true }));
+            Assert.False(CommFunc.IsReadOnly(new TextBox()));
+            Assert.False(CommFunc.IsReadOnly(new Label()));
+        });
         Assert.True(CommFunc.IsNumber("-1.5"));
         Assert.False(CommFunc.IsNumber("1,5a"));
         Assert.True(CommFunc.IsDate("2024/02/29"));
