@@ -1009,8 +1009,9 @@ namespace E_Search
             ArrayList alGetData = new ArrayList ();
             foreach(string str in strPATTERNs )
             {
-                // A true return means the folder could not be searched. The remaining patterns are
-                // skipped, but any files already collected are still searched below.
+                // A true return means the folder or one of its subfolders could not be searched.
+                // The remaining patterns are skipped, but any files already collected are still
+                // searched below.
                 if(CommFunc.GetAllFiles ( strDIR , str , blDownDirSearch , ref alGetData ))
                 {
                     e.Result = "フォルダーが検索できません！！"; //結果検索できない警告

@@ -528,6 +528,9 @@ namespace Utility
                 // 取得したファイルの絶対パスをArrayListに格納
                 files.AddRange(f);
 
+                // 検索できないSubDirがあったとき
+                bool blErr = false;
+
                 // SubDirectory検索オプションが設定されているとき
                 if (blDownDir)
                 {
@@ -537,11 +540,14 @@ namespace Utility
                     // SubDirのなくなるまで再帰
                     foreach (string subDir in subDirs)
                     {
-                        GetAllFiles(subDir, searchPattern, blDownDir, ref files);
+                        if (GetAllFiles(subDir, searchPattern, blDownDir, ref files))
+                        {
+                            blErr = true;
+                        }
                     }
                 }
 
-                return false;
+                return blErr;
             }
             catch
             {
@@ -590,9 +596,9 @@ namespace Utility
             try
             {
                 int pos = FileName.LastIndexOf(Path.DirectorySeparatorChar);
-                if (pos <= 0)
+                if (pos < 0)
                 {
-                    return "";
+                    return FileName;
                 }
 
                 return FileName.Substring(pos + 1);
@@ -626,7 +632,7 @@ namespace Utility
 
                 if (Pow > 0)
                 {
-                    sb.Append(char.ConvertFromUtf32(65 + Pow - 1));
+                    sb.Append(GetColAnc(Pow - 1));
                 }
 
                 sb.Append(char.ConvertFromUtf32(65 + Add));

@@ -87,7 +87,7 @@ public class UtilityTests
             string path = Path.Combine(box.Dir, "sub", "b.xls");
             Assert.Equal(Path.Combine(box.Dir, "sub"), CommFunc.GetDirName(path));
             Assert.Equal("b.xls", CommFunc.GetFileName(path));
-            Assert.Equal("", CommFunc.GetFileName("b.xls"));
+            Assert.Equal("b.xls", CommFunc.GetFileName("b.xls"));
         }
     }
 
