@@ -131,11 +131,17 @@ namespace E_Search
 
             oleConn.Open();
 
-            cmd.Fill(ds, "Excel Data");
+            try
+            {
+                cmd.Fill(ds, "Excel Data");
 
-            DataView dv = ds.Tables[0].DefaultView;
-            oleConn.Close();
-            return dv;
+                DataView dv = ds.Tables[0].DefaultView;
+                return dv;
+            }
+            finally
+            {
+                oleConn.Close();
+            }
         }
 
         /// <summary>
@@ -153,11 +159,17 @@ namespace E_Search
 
             System.Data.DataSet ds = new System.Data.DataSet();
 
-            cmd.Fill(ds, "Excel Data");
+            try
+            {
+                cmd.Fill(ds, "Excel Data");
 
-            System.Data.DataTable dt = ds.Tables[0];
-            oleConn.Close();
-            return dt;
+                System.Data.DataTable dt = ds.Tables[0];
+                return dt;
+            }
+            finally
+            {
+                oleConn.Close();
+            }
         }
 
 
@@ -282,6 +294,7 @@ namespace E_Search
                     {
                         object ooo;
                         iROT.GetObject(pMk[0], out ooo);
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(pMk[0]);
                         return ooo as Workbook;
                     }
                     else
@@ -295,8 +308,13 @@ namespace E_Search
                             {
                                 retObj = ooo;
                             }
+                            else
+                            {
+                                System.Runtime.InteropServices.Marshal.ReleaseComObject(ooo);
+                            }
                         }
                     }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pMk[0]);
                 }
 
                 if (retObj != null)

@@ -1032,7 +1032,7 @@ namespace E_Search
                 {
                     e.Cancel = true;
                     e.Result = "中断"; //中断
-                    UseWaitCursor = true;
+                    Invoke ( ( MethodInvoker )delegate { UseWaitCursor = true; } );
                     return;
                 }
 
@@ -1086,6 +1086,12 @@ namespace E_Search
             {
                 tslJobMess.Text = "キャンセルされました";
             }
+            else if ( e.Error != null )
+            {
+                // 検索中の例外（読めないシートなど）は e.Result を持たないので、メッセージを表示して中断とする
+                MessageBox.Show( this , e.Error.Message , Text , MessageBoxButtons.OK , MessageBoxIcon.Error );
+                tslJobMess.Text = "中断";
+            }
             else
             {
                 // The grid gets a copy because pvDT is cleared and refilled by the next search.
@@ -1093,8 +1099,8 @@ namespace E_Search
                 DataTable dt = pvDT.Copy();
                 TabAdd ( strTARGET , dt );
 
-                // e.Result is always set by DoWork when it was not cancelled, so ToString is
-                // applied to one of the status strings.
+                // e.Result is always set by DoWork when it neither was cancelled nor threw, so
+                // ToString is applied to one of the status strings.
                 tslJobMess.Text = e.Result.ToString();
 
             }
@@ -1258,7 +1264,7 @@ namespace E_Search
                         // matches the Name that TabAdd gives each new grid. The replacement grid
                         // gets the same Name further down, so it can be found again on the next
                         // reuse or delete.
-                        tcSheet.TabPages[ i ].Controls.RemoveByKey ( strSheet );    // 対象タブのデータグリッドを消去
+                        tcSheet.TabPages[ i ].Controls[ strSheet ].Dispose ();      // 対象タブのデータグリッドを消去
                         tcSheet.TabPages[ i ].Controls.Add ( DgvData );             // タブにデータグリッドを入替
                         tcSheet.SelectedTab = tcSheet.TabPages[ i ];                // タブ選択
                         blAdd = false;
@@ -1368,10 +1374,10 @@ namespace E_Search
                 {
                     //データグリッドの削除
                     string strSheet = GetSheetName ( strName );
-                    tcSheet.TabPages[ iSelect ].Controls.RemoveByKey ( strSheet );
+                    tcSheet.TabPages[ iSelect ].Controls[ strSheet ].Dispose ();
 
                     //現在フォーカスされているタブの削除
-                    tcSheet.TabPages.RemoveAt ( iSelect );
+                    tcSheet.TabPages[ iSelect ].Dispose ();
 
                     //全タブ削除
                     if ( tcSheet.TabPages.Count == 0 )
@@ -1404,10 +1410,10 @@ namespace E_Search
 
                         //データグリッドの削除
                         string strSheet = GetSheetName ( strName );
-                        tcSheet.TabPages[ i ].Controls.RemoveByKey ( strSheet );
+                        tcSheet.TabPages[ i ].Controls[ strSheet ].Dispose ();
 
                         //タブの削除
-                        tcSheet.TabPages.RemoveAt ( i );
+                        tcSheet.TabPages[ i ].Dispose ();
                     }
 
                     //削除メニュー
@@ -1721,12 +1727,14 @@ namespace E_Search
                     // WindowState.ToString gives "Maximized" for a maximized form, which is the
                     // exact text backRead compares against.
                     sw.WriteLine ( WindowState.ToString () );
-                    if ( ! WindowState.Equals ( "Maximized" ) )
+                    if ( ! WindowState.Equals ( FormWindowState.Maximized ) )
                     {
-                        sw.WriteLine ( Top.ToString () );
-                        sw.WriteLine ( Left.ToString () );
-                        sw.WriteLine ( Width.ToString () );
-                        sw.WriteLine ( Height.ToString () );
+                        // 最小化のときは元に戻したときの位置と大きさを書く
+                        Rectangle rcForm = WindowState.Equals ( FormWindowState.Minimized ) ? RestoreBounds : Bounds;
+                        sw.WriteLine ( rcForm.Top.ToString () );
+                        sw.WriteLine ( rcForm.Left.ToString () );
+                        sw.WriteLine ( rcForm.Width.ToString () );
+                        sw.WriteLine ( rcForm.Height.ToString () );
                     }
                 }
 

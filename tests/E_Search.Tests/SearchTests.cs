@@ -70,6 +70,7 @@ public class SearchTests
             box.Book("good.xls", "Sheet1", 1, 1, "abc");
             box.Book(Path.Combine("sub", "lower.xls"), "Sheet1", 1, 1, "abc");
             File.WriteAllText(Path.Combine(box.Dir, "broken.xls"), "これはブックではありません");
+            box.Book(Path.Combine("err", "c.xls"), "a$b", 1, 1, "abc");
             Ui.Run(() =>
             {
                 FrmSearch form = Ui.Open();
@@ -86,6 +87,13 @@ public class SearchTests
                 // 検索できないフォルダー
                 Search(form, "abc", Path.Combine(box.Dir, "none"));
                 Assert.Equal("フォルダーが検索できません！！", Status(form));
+
+                // 読めないシート（名前の $ で切られる）：メッセージを出して中断し、検索できる状態に戻る
+                List<string> texts = new List<string>();
+                Ui.Answer(DialogResult.OK, texts);
+                Search(form, "abc", Path.Combine(box.Dir, "err"));
+                Assert.Equal("中断", Status(form));
+                Assert.Single(texts);
             });
         }
     }
@@ -119,18 +127,28 @@ public class SearchTests
             {
                 box.Book("b" + i + ".xls", "Sheet1", 1, 1, "abc");
             }
-            Ui.Run(() =>
+            // 作業スレッドから画面に触れると例外にする
+            bool check = Control.CheckForIllegalCrossThreadCalls;
+            Control.CheckForIllegalCrossThreadCalls = true;
+            try
             {
-                FrmSearch form = Ui.Open();
-                Ui.Field<ComboBox>(form, "cbxTarget").Text = "abc";
-                Ui.Call(form, "AddString", Ui.Field<ComboBox>(form, "cbxDirName"), box.Dir);
-                Ui.Click(form, "btnSearch_Click");
-                Ui.Click(form, "btnCancel_Click");
-                Button search = Ui.Field<Button>(form, "btnSearch");
-                Ui.WaitUntil(() => search.Visible);
-                Assert.Equal("キャンセルされました", Status(form));
-                Assert.Equal(0, Tabs(form).TabCount);
-            });
+                Ui.Run(() =>
+                {
+                    FrmSearch form = Ui.Open();
+                    Ui.Field<ComboBox>(form, "cbxTarget").Text = "abc";
+                    Ui.Call(form, "AddString", Ui.Field<ComboBox>(form, "cbxDirName"), box.Dir);
+                    Ui.Click(form, "btnSearch_Click");
+                    Ui.Click(form, "btnCancel_Click");
+                    Button search = Ui.Field<Button>(form, "btnSearch");
+                    Ui.WaitUntil(() => search.Visible);
+                    Assert.Equal("キャンセルされました", Status(form));
+                    Assert.Equal(0, Tabs(form).TabCount);
+                });
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = check;
+            }
         }
     }
 
