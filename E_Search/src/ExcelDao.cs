@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Runtime.InteropServices;          // COMアクセスできるようにする
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
@@ -43,12 +42,9 @@ namespace E_Search
 
             try
             {
-                System.Data.OleDb.OleDbConnection oleConn =
-                            new
-                              System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;\r\n                                             " +
+                return new System.Data.OleDb.OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;" +
                                              "Data Source=" + strFullFileName +
                                              ";Extended Properties='Excel 8.0;HDR=No;IMEX=1';");
-                return oleConn;
 
             }
             catch (Exception ex)
@@ -61,8 +57,8 @@ namespace E_Search
         /// <summary>
         /// シート名取得
         /// </summary>
-        /// <param name="connection">コネクション</param>
-        /// <returns>シート名が格納されたDataSet</returns>
+        /// <param name="oleConn">コネクション</param>
+        /// <returns>シート名のリスト</returns>
         public List<string> getExcelSheetName(System.Data.OleDb.OleDbConnection oleConn, ref bool result)
         {
             List<string> sheet = new List<string>();
@@ -119,8 +115,8 @@ namespace E_Search
         /// <summary>
         /// Excelファイルからデータビュー取得
         /// </summary>
-        /// <param name="connection">コネクション</param>
-        /// <param name="strTable">テーブル名</param>
+        /// <param name="oleConn">コネクション</param>
+        /// <param name="strSheetName">シート名</param>
         /// <returns>データビュー</returns>
         public System.Data.DataView getExcelDataView(System.Data.OleDb.OleDbConnection oleConn, string strSheetName)
         {
@@ -135,8 +131,7 @@ namespace E_Search
             {
                 cmd.Fill(ds, "Excel Data");
 
-                DataView dv = ds.Tables[0].DefaultView;
-                return dv;
+                return ds.Tables[0].DefaultView;
             }
             finally
             {
@@ -147,8 +142,8 @@ namespace E_Search
         /// <summary>
         /// Excelファイルからデータテーブル取得
         /// </summary>
-        /// <param name="connection">コネクション</param>
-        /// <param name="strTable">テーブル名</param>
+        /// <param name="oleConn">コネクション</param>
+        /// <param name="strSheetName">シート名</param>
         /// <returns>データテーブル</returns>
         public System.Data.DataTable getExcelDataTable(System.Data.OleDb.OleDbConnection oleConn, string strSheetName)
         {
@@ -163,8 +158,7 @@ namespace E_Search
             {
                 cmd.Fill(ds, "Excel Data");
 
-                System.Data.DataTable dt = ds.Tables[0];
-                return dt;
+                return ds.Tables[0];
             }
             finally
             {
@@ -206,8 +200,7 @@ namespace E_Search
         /// </summary>
         public Microsoft.Office.Interop.Excel.Workbook WkbookOpen(string FileName)
         {
-            Microsoft.Office.Interop.Excel.Workbook oWorkbook;
-            oWorkbook = xlApp.Workbooks.Open(FileName,
+            return xlApp.Workbooks.Open(FileName,
                                         Type.Missing,
                                         false,
                                         Type.Missing,
@@ -222,16 +215,10 @@ namespace E_Search
                                         Type.Missing,
                                         Type.Missing,
                                         Type.Missing);
-
-            return oWorkbook;
         }
         public Microsoft.Office.Interop.Excel.Workbook WkbookOpen()
         {
-
-            Microsoft.Office.Interop.Excel.Workbook oWorkbook;
-            oWorkbook = xlApp.Workbooks.Add();
-
-            return oWorkbook;
+            return xlApp.Workbooks.Add();
         }
 
         /// <summary>
@@ -292,25 +279,25 @@ namespace E_Search
 
                     if (name.Equals(xlfile))
                     {
-                        object ooo;
-                        iROT.GetObject(pMk[0], out ooo);
+                        object oRunning;
+                        iROT.GetObject(pMk[0], out oRunning);
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(pMk[0]);
-                        return ooo as Workbook;
+                        return oRunning as Workbook;
                     }
                     else
                     {
                         if (retObj == null)
                         {
-                            object ooo;
-                            iROT.GetObject(pMk[0], out ooo);
-                            if (ooo.ToString().Equals("Microsoft.Office.Interop.Excel.WorkbookClass") ||
-                                ooo.GetType().Name.Equals("WorkbookClass"))
+                            object oRunning;
+                            iROT.GetObject(pMk[0], out oRunning);
+                            if (oRunning.ToString().Equals("Microsoft.Office.Interop.Excel.WorkbookClass") ||
+                                oRunning.GetType().Name.Equals("WorkbookClass"))
                             {
-                                retObj = ooo;
+                                retObj = oRunning;
                             }
                             else
                             {
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(ooo);
+                                System.Runtime.InteropServices.Marshal.ReleaseComObject(oRunning);
                             }
                         }
                     }

@@ -735,8 +735,7 @@ namespace E_Search
                     utyMess.ShowMessage ( 200 , "検索文字" );
                     return;
                 }
-                string str = cbxTarget.Text;
-                AddString ( cbxTarget , str );
+                AddString ( cbxTarget , cbxTarget.Text );
 
                 //入力チェック
                 if ( string.IsNullOrEmpty ( cbxDirName.Text.Trim () ) )
@@ -744,8 +743,7 @@ namespace E_Search
                     utyMess.ShowMessage ( 210 , "フォルダー" );
                     return;
                 }
-                str = cbxDirName.Text;
-                AddString ( cbxDirName , str );
+                AddString ( cbxDirName , cbxDirName.Text );
                 toolStripTargetDell.Enabled = true;
                 toolStripDirDell.Enabled = true;
 
@@ -982,7 +980,7 @@ namespace E_Search
                 return;
             }
             // 選択されたタブからデータテーブルを取得
-            DataGridView cDgv = ( DataGridView )tcSheet.SelectedTab.Controls[ 0 ]; ;
+            DataGridView cDgv = ( DataGridView )tcSheet.SelectedTab.Controls[ 0 ];
             DataTable dt = ( DataTable )cDgv.DataSource;
             DataRow dr = dt.Rows[ iRow ];
 
@@ -1049,7 +1047,7 @@ namespace E_Search
                 // Integer percentage of files processed so far, e.g. 3 of 8 files gives 300 / 8 =
                 // 37. iFileMax is never zero here because the loop body only runs when alGetData
                 // has at least one entry.
-                int per = ( int )( iFileCount * 100 ) / iFileMax;
+                int per = iFileCount * 100 / iFileMax;
                 worker.ReportProgress ( per );
 
             }
@@ -1192,21 +1190,21 @@ namespace E_Search
         /// <param name="strTarget">引用：検索文字</param>
         private bool DataRead( string strFileName , string strTarget , ref DataTable refDT )
         {
-            bool blGetData = false;
-            ExcelDao exCord = new ExcelDao();
-            OleDbConnection Cn = exCord.getExcelConnection ( strFileName );
-            List<string> lstSheet = exCord.getExcelSheetName ( Cn , ref blGetData );
+            bool blErr = false;
+            ExcelDao exControl = new ExcelDao();
+            OleDbConnection Cn = exControl.getExcelConnection ( strFileName );
+            List<string> lstSheet = exControl.getExcelSheetName ( Cn , ref blErr );
             // If the sheet names cannot be read, the file is skipped and true is reported to the
             // caller. No rows from this file are added.
-            if (blGetData)
+            if (blErr)
             {
-                return blGetData;
+                return blErr;
             }
 
             // 検索文字列を取得
             foreach ( string strSheet in lstSheet )
             {
-                DataTable dt = exCord.getExcelDataTable ( Cn , strSheet );
+                DataTable dt = exControl.getExcelDataTable ( Cn , strSheet );
 
                 for ( int row = 0 ; row < dt.Rows.Count ; row++ )
                 {
@@ -1235,7 +1233,7 @@ namespace E_Search
                     }
                 }
             }
-            return blGetData;
+            return blErr;
         }
 
         /// <summary>
