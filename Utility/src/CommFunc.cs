@@ -138,16 +138,13 @@ namespace Utility
         //######################################################################
         public static bool IsReadOnly(object Control)
         {
-            TextBoxBase tid;
-
             try
             {
                 switch (Control.GetType().BaseType.Name)
                 {
                     case "TextBoxBase":
                     case "TextBox":
-                        tid = (TextBoxBase)Control;
-                        return tid.ReadOnly;
+                        return ((TextBoxBase)Control).ReadOnly;
                     default:
                         return false;
                 }
@@ -289,12 +286,12 @@ namespace Utility
         {
             try
             {
-                string sno = ((int)(DateTime.Parse(TargetDate.ToString("yyyy/MM/01")).DayOfWeek)).ToString("d");
+                int sno = (int)DateTime.Parse(TargetDate.ToString("yyyy/MM/01")).DayOfWeek;
 
-                int nDay = ((((int.Parse(day.ToString("d")) + 8) - (int.Parse(sno) + 1)) % 7) + 1);
+                int nDay = (((((int)day + 8) - (sno + 1)) % 7) + 1);
                 nDay += ((week - 1) * 7);
 
-                if ((1 <= nDay) && nDay <= int.Parse(DateTime.DaysInMonth(TargetDate.Year, TargetDate.Month).ToString()))
+                if ((1 <= nDay) && nDay <= DateTime.DaysInMonth(TargetDate.Year, TargetDate.Month))
                 {
                     return nDay;
                 }
@@ -659,11 +656,10 @@ namespace Utility
             try
             {
                 int weight = 0;
-                char[] char1 = Col.ToCharArray();
                 for (int i = 0; i < Col.Length; i++)
                 {
                     weight *= 26;
-                    weight += char1[i] - 65 + 1;
+                    weight += Col[i] - 65 + 1;
                 }
                 weight--;
                 return weight;
